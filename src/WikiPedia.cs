@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class WikiPedia : MonoBehaviour
+{
+	void Start ()
+	{
+	}
+	
+	void Update ()
+	{
+	}
+}
