@@ -4,7 +4,7 @@ public class BehaviourScript : MonoBehaviour
 {
 	void Start ()
 	{
-
+		Timeout ();
 	}
 	
 	/// <summary>
