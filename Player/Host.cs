@@ -58,13 +58,18 @@ public static class Host
 	}
 
 	// Unity's console prints an exception from a script and the scene goes on.
+	static void Print (Exception e)
+	{
+		Console.WriteLine (e.GetType ().Name + ": " + e.Message + "\n" + e.StackTrace);
+	}
+
 	static void Send (string message)
 	{
 		foreach (GameObject go in GameObject.all.ToArray ()) {
 			try {
 				go.SendMessage (message);
 			} catch (Exception e) {
-				Console.WriteLine (e.GetType ().Name + ": " + e.Message + "\n" + e.StackTrace);
+				Print (e);
 			}
 		}
 	}
@@ -102,8 +107,9 @@ public static class Host
 				Find<GoolgleMapSlider> ().OnValueChanged ();
 				break;
 			case "say":
-				Find<InputField> ().ValueChange (arg);
-				Find<InputField> ().EndEdit (arg);
+				InputField field = Find<InputField> ();
+				field.ValueChange (arg);
+				field.EndEdit (arg);
 				break;
 			case "stop":
 				StopTalkingButton button = Find<StopTalkingButton> ();
@@ -120,7 +126,7 @@ public static class Host
 			default: Console.WriteLine ("Commands: weather, ranking, map, search TEXT, zoom N, say TEXT, stop, mouse X Y, click X Y, wait N"); break;
 			}
 		} catch (Exception e) {
-			Console.WriteLine (e.GetType ().Name + ": " + e.Message + "\n" + e.StackTrace);
+			Print (e);
 		}
 		for (int i = 0; i < frames; i++) {
 			Send ("Update");

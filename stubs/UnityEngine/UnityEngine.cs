@@ -2,6 +2,7 @@
 // scripts in src/ and the console host use. It renders nothing; the camera keeps screen points as
 // they are and a ray hits the collider whose screen rectangle holds its point.
 using System;
+using System.Buffers.Binary;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -197,8 +198,8 @@ namespace UnityEngine
 		{
 			byte[] png = new WebClient ().DownloadData (url);
 			// A PNG's width and height stand big-endian at bytes 16 and 20, in its IHDR chunk.
-			texture = new Texture2D (png[16] << 24 | png[17] << 16 | png[18] << 8 | png[19],
-				png[20] << 24 | png[21] << 16 | png[22] << 8 | png[23]);
+			texture = new Texture2D (BinaryPrimitives.ReadInt32BigEndian (png.AsSpan (16)),
+				BinaryPrimitives.ReadInt32BigEndian (png.AsSpan (20)));
 		}
 	}
 }

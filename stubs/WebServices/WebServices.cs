@@ -76,10 +76,11 @@ public static class WebServices
 			break;
 		case "maps.googleapis.com/maps/api/geocode/json":
 			// places.txt: an address, its latitude and its longitude a line, split by tabs.
+			string address = Arg (uri, "address");
 			string results = string.Empty;
 			foreach (string place in File.ReadAllLines (Path.Combine (data, "places.txt"))) {
 				string[] f = place.Split ('\t');
-				if (f[0] == Arg (uri, "address")) {
+				if (f[0] == address) {
 					results = "{\"geometry\":{\"location\":{\"lat\":" + f[1] + ",\"lng\":" + f[2] + "}}}";
 				}
 			}
