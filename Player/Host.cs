@@ -50,7 +50,9 @@ public static class Host
 		Add ("WetherButton", "Untagged").AddComponent<WetherButton> ();
 		Add ("BurstRankingButton", "Untagged").AddComponent<BurstRankingButton> ();
 		Add ("GoogleMapButton", "Untagged").AddComponent<GoogleMapButton> ();
-		Add ("StopTalkingButton", "Untagged").AddComponent<StopTalkingButton> ();
+		GameObject stopButton = Add ("StopTalkingButton", "Untagged");
+		stopButton.AddComponent<CanvasGroup> ();
+		stopButton.AddComponent<StopTalkingButton> ();
 		GameObject stopText = Add ("StopTalkingText", "Untagged");
 		stopText.AddComponent<MeshRenderer> ();
 		stopText.AddComponent<StopTalkingText> ();
@@ -76,13 +78,7 @@ public static class Host
 
 	public static T Find<T> ()
 	{
-		foreach (GameObject go in GameObject.all) {
-			T component = go.GetComponent<T> ();
-			if (component != null) {
-				return component;
-			}
-		}
-		return default(T);
+		return MonoBehaviour.FindObjectOfType<T> ();
 	}
 
 	static float Number (string s)
@@ -113,7 +109,7 @@ public static class Host
 				break;
 			case "stop":
 				StopTalkingButton button = Find<StopTalkingButton> ();
-				if (button.gameObject.activeSelf) {
+				if (button.GetComponent<CanvasGroup> ().alpha > 0) {
 					button.OnClick ();
 				}
 				break;
@@ -142,7 +138,7 @@ public static class Host
 		Texture map = GameObject.FindWithTag ("ImageCube").GetComponent<Renderer> ().material.mainTexture;
 		return "talk panel " + panel.x + "x" + panel.y
 			+ ", talking " + Find<MMD4M_LipSync> ().isTalking
-			+ ", stop button " + (Find<StopTalkingButton> ().gameObject.activeSelf ? "shown" : "hidden")
+			+ ", stop button " + (Find<StopTalkingButton> ().GetComponent<CanvasGroup> ().alpha > 0 ? "shown" : "hidden")
 			+ ", stop text " + (stopText.GetComponent<Renderer> ().enabled ? "shown at " + at.x + "," + at.y + "," + at.z : "hidden")
 			+ ", zoom " + Find<Slider> ().value
 			+ ", map " + (map == null ? "none" : map.width + "x" + map.height)

@@ -19,16 +19,18 @@ public class GoogleMapButton : MonoBehaviour
 	
 	public string GoogleMapGeocode(string address)
 	{
-		string url = "http://maps.googleapis.com/maps/api/geocode/json?address=" + address;
+		string url = "http://maps.googleapis.com/maps/api/geocode/json?address=" + System.Uri.EscapeDataString (address);
 		WebClient wc = new WebClient();
 		wc.Encoding = Encoding.UTF8;
 		string data = wc.DownloadString(url);
 		Debug.Log (data);
-		// Only the first geocoding result is used; an empty results list makes the index below
-		// throw.
+		// Only the first geocoding result is used; an empty results list gives null.
 		Dictionary<string, object> dictRes = Json.Deserialize (data) as Dictionary<string, object>;
 
 		IList results = (IList)dictRes["results"];
+		if (results.Count == 0) {
+			return null;
+		}
 		IDictionary firstResult = (IDictionary)results[0];
 		Dictionary<string, object> geometry = firstResult["geometry"] as Dictionary<string, object>;
 		Dictionary<string, object> location = geometry["location"] as Dictionary<string, object>;
@@ -75,14 +77,18 @@ public class GoogleMapButton : MonoBehaviour
 		} else {
 			string geo = GoogleMapGeocode(geocode);
 			Debug.Log(geo);
-			GameObject slider = GameObject.FindWithTag ("GoogleMapSlider");
-			// The slider value is truncated to an integer zoom, so 17.9 becomes 17.
-			int zoom = (int)(slider.GetComponent<Slider>().value);
+			if (geo == null) {
+				talkText = geocode + "は、見つかりませんでした。\n\n以上です。\n";
+			} else {
+				GameObject slider = GameObject.FindWithTag ("GoogleMapSlider");
+				// The slider value is truncated to an integer zoom, so 17.9 becomes 17.
+				int zoom = (int)(slider.GetComponent<Slider>().value);
 
-			GameObject googleMap = GameObject.FindWithTag ("ImageCube");
-			googleMap.GetComponent<ImagePanel>().GoogleMap(geo, zoom);
+				GameObject googleMap = GameObject.FindWithTag ("ImageCube");
+				googleMap.GetComponent<ImagePanel>().GoogleMap(geo, zoom);
 
-			talkText = geocode + "の グーグルマップ です。\n\n以上です。\n";
+				talkText = geocode + "の グーグルマップ です。\n\n以上です。\n";
+			}
 		}
 		
 		// Passing false redraws only the map and leaves the talk panel and speech alone.

@@ -16,9 +16,7 @@ public class GoolgleMapSlider : MonoBehaviour
 	}
 
 	public void OnValueChanged() {
-		// The button component is created with new rather than taken from a scene object;
-		// SetGoogleMap uses only tag lookups, so no fields of this instance are read.
-		GoogleMapButton b = new GoogleMapButton ();
+		GoogleMapButton b = FindObjectOfType<GoogleMapButton> ();
 		b.SetGoogleMap (false);
 	}
 }

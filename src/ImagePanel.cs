@@ -11,11 +11,12 @@ public class ImagePanel : MonoBehaviour {
 		// Centre 0,0 at zoom 1 in a 100 by 100 image gives the whole-world view used at start-up
 		// and for an empty search.
 		string url = "http://maps.googleapis.com/maps/api/staticmap?center=0,0&zoom=1&size=100x100";
-		WWW www = new WWW( url );
-		// 画像をダウンロードできるまで待つ
-		yield return www;
-		// テクスチャを持っているマテリアルを変更する
-		GetComponent<Renderer>().material.mainTexture = www.texture;
+		using (WWW www = new WWW( url )) {
+			// 画像をダウンロードできるまで待つ
+			yield return www;
+			// テクスチャを持っているマテリアルを変更する
+			GetComponent<Renderer>().material.mainTexture = www.texture;
+		}
 	}
 	
 	IEnumerator SetGoogleMap(string geocode, int zoom)
@@ -26,11 +27,12 @@ public class ImagePanel : MonoBehaviour {
 			+ "&zoom=" + zoom
 				+ "&size=300x300"
 				+ "&markers=size:mid%7Ccolor:red%7C" + geocode;
-		WWW www = new WWW( url );
-		// 画像をダウンロードできるまで待つ
-		yield return www;
-		// テクスチャを持っているマテリアルを変更する
-		GetComponent<Renderer>().material.mainTexture = www.texture;
+		using (WWW www = new WWW( url )) {
+			// 画像をダウンロードできるまで待つ
+			yield return www;
+			// テクスチャを持っているマテリアルを変更する
+			GetComponent<Renderer>().material.mainTexture = www.texture;
+		}
 	}
 	
 	public void GoogleMapAfrica(){

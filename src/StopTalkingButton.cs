@@ -9,12 +9,12 @@ public class StopTalkingButton: MonoBehaviour
 	void Update ()
 	{
 		// The button hides itself whenever the character stops talking and shows again while
-		// speech runs, checked every frame.
+		// speech runs, checked every frame; its object stays active, so this goes on running.
 		MMD4M_LipSync mmd4mLipSync = GameObject.FindWithTag ("Gunman").GetComponent<MMD4M_LipSync> ();
 		if (!mmd4mLipSync.isTalking) {
-			this.gameObject.SetActive (false);
+			GetComponent<CanvasGroup> ().alpha = 0;
 		} else {
-			this.gameObject.SetActive (true);
+			GetComponent<CanvasGroup> ().alpha = 1;
 		}
 	}
 

@@ -28,7 +28,7 @@ public class SceneTests
 	static Vector2 Panel { get { return GameObject.FindWithTag ("TalkScrollView").GetComponent<RectTransform> ().sizeDelta; } }
 	static Texture Map { get { return GameObject.FindWithTag ("ImageCube").GetComponent<Renderer> ().material.mainTexture; } }
 	static string LastMapRequest { get { return requests.ToString ().Split ('\n').Last (l => l.Contains ("staticmap")); } }
-	static bool StopButtonShown { get { return Host.Find<StopTalkingButton> ().gameObject.activeSelf; } }
+	static bool StopButtonShown { get { return Host.Find<StopTalkingButton> ().GetComponent<CanvasGroup> ().alpha > 0; } }
 
 	static void AssertSpokenAsShown ()
 	{
@@ -141,6 +141,9 @@ public class SceneTests
 		Assert.Contains ("center=35.681236,139.767125&zoom=18&size=300x300&markers=size:mid%7Ccolor:red%7C35.681236,139.767125 ", LastMapRequest);
 		Assert.Equal ((410f, 100f), (Panel.x, Panel.y));
 		Assert.Equal ("東京駅の グーグルマップ です。以上です。", LipSync.speech);
+		Host.Run ("search 月");
+		Host.Run ("map");
+		Assert.Equal ("月は、見つかりませんでした。以上です。", LipSync.speech);
 	}
 
 	[Fact]

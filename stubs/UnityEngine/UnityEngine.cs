@@ -55,9 +55,13 @@ namespace UnityEngine
 
 		public void SetActive (bool value) { activeSelf = value; }
 
-		// Calls the method of that name, public or not, on every component that has one.
+		// Calls the method of that name, public or not, on every component that has one, while the
+		// object is active.
 		public void SendMessage (string methodName)
 		{
+			if (!activeSelf) {
+				return;
+			}
 			foreach (Component component in components.ToArray ()) {
 				MethodInfo method = component.GetType ().GetMethod (methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 				if (method != null) {
@@ -87,6 +91,11 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Component
 	{
+		public static T FindObjectOfType<T> ()
+		{
+			return GameObject.all.Select (go => go.GetComponent<T> ()).FirstOrDefault (c => c != null);
+		}
+
 		// Runs the coroutine through at once: what it waits for is already done.
 		public void StartCoroutine (IEnumerator routine)
 		{
@@ -118,6 +127,11 @@ namespace UnityEngine
 
 	public class MeshRenderer : Renderer
 	{
+	}
+
+	public class CanvasGroup : Component
+	{
+		public float alpha = 1;
 	}
 
 	public class Collider : Component
@@ -190,7 +204,7 @@ namespace UnityEngine
 	}
 
 	// Downloads its URL at once with the framework's web client, so the proxy setting applies.
-	public class WWW
+	public class WWW : IDisposable
 	{
 		public readonly Texture2D texture;
 
@@ -200,6 +214,10 @@ namespace UnityEngine
 			// A PNG's width and height stand big-endian at bytes 16 and 20, in its IHDR chunk.
 			texture = new Texture2D (BinaryPrimitives.ReadInt32BigEndian (png.AsSpan (16)),
 				BinaryPrimitives.ReadInt32BigEndian (png.AsSpan (20)));
+		}
+
+		public void Dispose ()
+		{
 		}
 	}
 }
