@@ -81,6 +81,12 @@ public static class Host
 		return MonoBehaviour.FindObjectOfType<T> ();
 	}
 
+	// The stop button is shown, and takes the host's click, while its canvas group is seen.
+	public static bool StopButtonShown ()
+	{
+		return Find<StopTalkingButton> ().GetComponent<CanvasGroup> ().alpha > 0;
+	}
+
 	static float Number (string s)
 	{
 		return float.Parse (s, CultureInfo.InvariantCulture);
@@ -108,9 +114,8 @@ public static class Host
 				field.EndEdit (arg);
 				break;
 			case "stop":
-				StopTalkingButton button = Find<StopTalkingButton> ();
-				if (button.GetComponent<CanvasGroup> ().alpha > 0) {
-					button.OnClick ();
+				if (StopButtonShown ()) {
+					Find<StopTalkingButton> ().OnClick ();
 				}
 				break;
 			case "click":
@@ -138,7 +143,7 @@ public static class Host
 		Texture map = GameObject.FindWithTag ("ImageCube").GetComponent<Renderer> ().material.mainTexture;
 		return "talk panel " + panel.x + "x" + panel.y
 			+ ", talking " + Find<MMD4M_LipSync> ().isTalking
-			+ ", stop button " + (Find<StopTalkingButton> ().GetComponent<CanvasGroup> ().alpha > 0 ? "shown" : "hidden")
+			+ ", stop button " + (StopButtonShown () ? "shown" : "hidden")
 			+ ", stop text " + (stopText.GetComponent<Renderer> ().enabled ? "shown at " + at.x + "," + at.y + "," + at.z : "hidden")
 			+ ", zoom " + Find<Slider> ().value
 			+ ", map " + (map == null ? "none" : map.width + "x" + map.height)

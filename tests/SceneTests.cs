@@ -28,7 +28,7 @@ public class SceneTests
 	static Vector2 Panel { get { return GameObject.FindWithTag ("TalkScrollView").GetComponent<RectTransform> ().sizeDelta; } }
 	static Texture Map { get { return GameObject.FindWithTag ("ImageCube").GetComponent<Renderer> ().material.mainTexture; } }
 	static string LastMapRequest { get { return requests.ToString ().Split ('\n').Last (l => l.Contains ("staticmap")); } }
-	static bool StopButtonShown { get { return Host.Find<StopTalkingButton> ().GetComponent<CanvasGroup> ().alpha > 0; } }
+	static bool StopButtonShown { get { return Host.StopButtonShown (); } }
 
 	static void AssertSpokenAsShown ()
 	{
