@@ -25,12 +25,11 @@ public class BurstRankingButton : MonoBehaviour
 		xmlDocument.XmlResolver = null;
 		xmlDocument.LoadXml(data);
 		XmlNodeList nodeListItem = xmlDocument.GetElementsByTagName ("item");
-		int countZeroBase = 0;
-		// Only the first five items are read; the counter is raised before the check, so it
-		// doubles as the one-based rank shown in the text.
+		int rank = 0;
+		// Only the first five items are read; the rank is raised before the check.
 		foreach (XmlNode nodeItem in nodeListItem) {
-			++countZeroBase;
-			if (countZeroBase > 5) {
+			++rank;
+			if (rank > 5) {
 				break;
 			}
 			XmlNodeList nodeListChild = nodeItem.ChildNodes;
@@ -38,7 +37,7 @@ public class BurstRankingButton : MonoBehaviour
 				if (child.Name == "title") {
 					// Title and description lines follow the child order in each item, so a
 					// description placed before its title comes out first.
-					result += "第" + countZeroBase + "位は、" + child.InnerText + "です。\n";
+					result += "第" + rank + "位は、" + child.InnerText + "です。\n";
 				}
 				if (child.Name == "description") {
 					result += child.InnerText + "、ということです。\n\n";
