@@ -61,13 +61,11 @@ public class GoogleMapButton : MonoBehaviour
 		
 		string talkText = string.Empty;
 
-		string geocode = "サンプル県例示市見本町1-2-3";
-		
 		GameObject go = GameObject.FindWithTag ("GoogleMapSearchText");
-		geocode = go.GetComponent<Text>().text;
+		string address = go.GetComponent<Text>().text;
 		
 		// An empty search box shows the world map at zoom 1 instead of geocoding.
-		if (geocode.Equals (string.Empty)) {
+		if (address.Equals (string.Empty)) {
 			talkText = "検索キーワードがありません。\n\nアフリカの地図を、表示します。";
 			GameObject slider = GameObject.FindWithTag ("GoogleMapSlider");
 			slider.GetComponent<Slider>().value = 1;
@@ -75,19 +73,19 @@ public class GoogleMapButton : MonoBehaviour
 			GameObject googleMap = GameObject.FindWithTag ("ImageCube");
 			googleMap.GetComponent<ImagePanel>().GoogleMapAfrica();
 		} else {
-			string geo = GoogleMapGeocode(geocode);
-			Debug.Log(geo);
-			if (geo == null) {
-				talkText = geocode + "は、見つかりませんでした。\n\n以上です。\n";
+			string geocode = GoogleMapGeocode(address);
+			Debug.Log(geocode);
+			if (geocode == null) {
+				talkText = address + "は、見つかりませんでした。\n\n以上です。\n";
 			} else {
 				GameObject slider = GameObject.FindWithTag ("GoogleMapSlider");
 				// The slider value is truncated to an integer zoom, so 17.9 becomes 17.
 				int zoom = (int)(slider.GetComponent<Slider>().value);
 
 				GameObject googleMap = GameObject.FindWithTag ("ImageCube");
-				googleMap.GetComponent<ImagePanel>().GoogleMap(geo, zoom);
+				googleMap.GetComponent<ImagePanel>().GoogleMap(geocode, zoom);
 
-				talkText = geocode + "の グーグルマップ です。\n\n以上です。\n";
+				talkText = address + "の グーグルマップ です。\n\n以上です。\n";
 			}
 		}
 		
