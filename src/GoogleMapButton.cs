@@ -39,7 +39,7 @@ public class GoogleMapButton : MonoBehaviour
 		
 		// Produces "lat,lng", for example "35.68,139.76", which the static map call uses both as
 		// centre and marker.
-		string result = string.Empty + lat + "," + lng;
+		string result = lat + "," + lng;
 		Debug.Log (result);
 		return result;
 	}
