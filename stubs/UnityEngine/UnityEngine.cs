@@ -31,7 +31,6 @@ namespace UnityEngine
 		readonly List<Component> components = new List<Component> ();
 		public string name;
 		public string tag = "Untagged";
-		public bool activeSelf = true;
 		public Transform transform;
 
 		public GameObject (string name)
@@ -53,15 +52,9 @@ namespace UnityEngine
 
 		public static GameObject FindWithTag (string tag) { return all.Find (go => go.tag == tag); }
 
-		public void SetActive (bool value) { activeSelf = value; }
-
-		// Calls the method of that name, public or not, on every component that has one, while the
-		// object is active.
+		// Calls the method of that name, public or not, on every component that has one.
 		public void SendMessage (string methodName)
 		{
-			if (!activeSelf) {
-				return;
-			}
 			foreach (Component component in components.ToArray ()) {
 				MethodInfo method = component.GetType ().GetMethod (methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 				if (method != null) {
