@@ -28,7 +28,6 @@ public class SceneTests
 	static Vector2 Panel { get { return GameObject.FindWithTag ("TalkScrollView").GetComponent<RectTransform> ().sizeDelta; } }
 	static Texture Map { get { return GameObject.FindWithTag ("ImageCube").GetComponent<Renderer> ().material.mainTexture; } }
 	static string LastMapRequest { get { return requests.ToString ().Split ('\n').Last (l => l.Contains ("staticmap")); } }
-	static bool StopButtonShown { get { return Host.StopButtonShown (); } }
 
 	static void AssertSpokenAsShown ()
 	{
@@ -59,17 +58,17 @@ public class SceneTests
 	{
 		Host.Build ();
 		Host.Run ("wait 5");
-		Assert.False (StopButtonShown);
+		Assert.False (Host.StopButtonShown ());
 		Host.Run ("say あいう");
-		Assert.True (StopButtonShown);
+		Assert.True (Host.StopButtonShown ());
 		Host.Run ("stop");
 		Assert.False (LipSync.isTalking);
-		Assert.False (StopButtonShown);
+		Assert.False (Host.StopButtonShown ());
 		Host.Run ("say あい");
 		Assert.True (LipSync.isTalking);
 		Host.Run ("wait 1");
 		Assert.False (LipSync.isTalking);
-		Assert.False (StopButtonShown);
+		Assert.False (Host.StopButtonShown ());
 	}
 
 	[Fact]
